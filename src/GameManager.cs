@@ -23,7 +23,7 @@ public class GameManager : NetworkBehaviour
     public Vaulting vaulting;
     public MizrakAtici spear;
     public NetworkCharacterCustomizer characterCustomizer;
-    public WASDMovement wASDMovement;
+    public TransformWASD wASDMovement;
 
     [Header("Camera and UI")]
     public ThirdPersonCameraController CamControll;

@@ -1,0 +1,35 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the example as a player would: a new run, a scene, lines of input.</summary>
+static class Play
+{
+    public static void Start(int scene = 0)
+    {
+        Game.Setup();
+        PlayerPrefs.DeleteAll();
+        SceneManager.LoadScene(scene);
+    }
+
+    public static void Restart()
+    {
+        Game.Setup();
+        SceneManager.LoadScene(0);
+        Input("1");
+    }
+
+    public static void Input(params string[] lines) => Game.Run(new StringReader(string.Join("\n", lines)));
+
+    public static GameObject Find(string name) =>
+        Object.FindObjectsByType<GameObject>(FindObjectsInactive.Include, FindObjectsSortMode.None).First(g => g.name == name);
+
+    public static T Get<T>(string name) => Find(name).GetComponent<T>();
+
+    public static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
+        Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"expected {expected}, got {actual}");
+}
