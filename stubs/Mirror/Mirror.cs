@@ -27,8 +27,6 @@ namespace Mirror
 
     public class NetworkConnectionToClient
     {
-        public int connectionId;
-        public NetworkIdentity identity;
         public void Disconnect() { }
     }
 

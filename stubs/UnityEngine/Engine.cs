@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static readonly List<(MonoBehaviour owner, string method, double at)> invokes = new List<(MonoBehaviour, string, double)>();
         static readonly List<(Object obj, double at)> destroys = new List<(Object, double)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        internal static event Action EndOfFrame;
         internal static int suspended;
         static double fixedTime;
 
@@ -25,7 +24,6 @@ namespace UnityEngine
             Input.Next();
             Time.frameCount++;
             Time.unscaledDeltaTime = 0.02f;
-            Time.unscaledTime += 0.02;
             Time.deltaTime = 0.02f * Time.timeScale;
             Time.now += Time.deltaTime;
             Starts();
@@ -47,7 +45,6 @@ namespace UnityEngine
             foreach (var c in coroutines.ToArray())
                 if (c.frame < Time.frameCount && Time.now + 1e-6 >= c.wakeAt && coroutines.Contains(c)) Step(c);
             Each("LateUpdate");
-            EndOfFrame?.Invoke();
             foreach (var d in destroys.Where(d => Time.now + 1e-6 >= d.at).ToArray())
             {
                 destroys.Remove(d);
@@ -63,9 +60,7 @@ namespace UnityEngine
             suspended = 0; fixedTime = 0;
             Time.Reset(); Input.Reset(); Screen.Reset(); SceneManager.Reset(); PlayerPrefs.Reset();
             QualitySettings.Reset(); AudioListener.volume = 1f; Cursor.Reset(); Application.quitRequested = false;
-            ResetHooks?.Invoke();
         }
-        internal static event Action ResetHooks;
 
         /// <summary>A GameObject outside every scene, never run and kept across loads, for Instantiate.</summary>
         public static GameObject Prefab(string name) => new GameObject(name) { prefab = true };
@@ -85,13 +80,6 @@ namespace UnityEngine
             foreach (var g in Active().ToArray())
                 foreach (var c in g.components.OfType<MonoBehaviour>().ToArray())
                     if (c.started && c.enabled && !c.destroyed && g.activeInHierarchy) Call(c, message);
-        }
-
-        /// <summary>Sends a message to every script on the object, enabled or not, as Unity does with physics messages.</summary>
-        internal static void Send(GameObject g, string message, object arg)
-        {
-            foreach (var c in g.components.OfType<MonoBehaviour>().ToArray())
-                if (c.awoken && !c.destroyed) Call(c, message, arg);
         }
 
         internal static MethodInfo Find(Type type, string name, int args)

@@ -71,7 +71,6 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInParent<T>()
         {
             for (var t = transform; t != null; t = t.parent)
@@ -90,7 +89,6 @@ namespace UnityEngine
             Collect(this);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public static GameObject Find(string name) => Engine.Active().FirstOrDefault(g => g.name == name);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Active().Where(g => g.tag == tag).ToArray();
@@ -106,9 +104,7 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string tag) => go.tag == tag;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
 
@@ -120,13 +116,11 @@ namespace UnityEngine
             get => m_Enabled;
             set { if (m_Enabled != value) { m_Enabled = value; Engine.EnabledChanged(this); } }
         }
-        public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == (object)this);
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.now + time));
     }
 

@@ -13,14 +13,12 @@ namespace UnityEngine
         internal static bool inFixedStep;
         static float scaledDelta;
         public static float time => (float)now;
-        public static double timeAsDouble => now;
         public static float deltaTime { get => inFixedStep ? fixedDeltaTime : scaledDelta; internal set => scaledDelta = value; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static double unscaledTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        internal static void Reset() { now = unscaledTime = 0; scaledDelta = unscaledDeltaTime = 0; fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0; }
+        internal static void Reset() { now = 0; scaledDelta = unscaledDeltaTime = 0; fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0; }
     }
 
     public enum KeyCode
@@ -143,7 +141,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
         public static void SetFloat(string key, float value) => Values[key] = value.ToString("R", CultureInfo.InvariantCulture);
         public static void SetString(string key, string value) => Values[key] = value;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save()
         {

@@ -23,7 +23,6 @@ namespace UnityEngine.Events
         public List<PersistentCall> persistentCalls = new List<PersistentCall>();
         [NonSerialized] readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke()
         {
             foreach (var call in persistentCalls.ToArray())
