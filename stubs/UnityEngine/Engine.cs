@@ -123,11 +123,14 @@ namespace UnityEngine
                 b.enabledCalled = true;
                 Call(b, "OnEnable");
             }
-            else if (!b.m_Enabled && b.enabledCalled)
-            {
-                b.enabledCalled = false;
-                Call(b, "OnDisable");
-            }
+            else if (!b.m_Enabled) Disable(b);
+        }
+
+        static void Disable(Behaviour b)
+        {
+            if (!b.enabledCalled) return;
+            b.enabledCalled = false;
+            Call(b, "OnDisable");
         }
 
         internal static void ActiveChanged(GameObject g, bool was)
@@ -139,11 +142,7 @@ namespace UnityEngine
 
         static void Sleep(GameObject g)
         {
-            foreach (var b in g.GetComponentsInChildren<Behaviour>(true).Where(b => b.enabledCalled))
-            {
-                b.enabledCalled = false;
-                Call(b, "OnDisable");
-            }
+            foreach (var b in g.GetComponentsInChildren<Behaviour>(true)) Disable(b);
             coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
         }
 
@@ -158,7 +157,7 @@ namespace UnityEngine
             if (obj is GameObject g)
             {
                 Sleep(g);
-                foreach (var c in g.GetComponentsInChildren<Component>(true)) DestroyNow(c);
+                foreach (var c in g.components.ToArray()) DestroyNow(c);
                 foreach (var child in g.transform.children.ToArray()) DestroyNow(child.gameObject);
                 g.transform.m_Parent?.children.Remove(g.transform);
                 g.destroyed = g.transform.destroyed = true;
@@ -166,7 +165,7 @@ namespace UnityEngine
             }
             else if (obj is Component c && !(c is Transform))
             {
-                if (c is Behaviour b && b.enabledCalled) { b.enabledCalled = false; Call(b, "OnDisable"); }
+                if (c is Behaviour b) Disable(b);
                 if (c.awoken) Call(c, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
