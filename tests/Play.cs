@@ -23,6 +23,28 @@ static class Play
         Input("1");
     }
 
+    /// <summary>Hosts from the menu; with match, starts it and clicks Ready.</summary>
+    public static void Host(bool match = false)
+    {
+        Start();
+        Input("50", "Online", "80", "Host", "5");
+        if (match) Input("Lobby", "80", "Start", "5", "Ready", "5");
+    }
+
+    /// <summary>What the game printed while it ran.</summary>
+    public static string Output(System.Action run)
+    {
+        var output = new StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try { run(); }
+        finally { System.Console.SetOut(console); }
+        return output.ToString();
+    }
+
+    public static GameObject[] All(string name) =>
+        Object.FindObjectsByType<GameObject>(FindObjectsInactive.Include, FindObjectsSortMode.None).Where(g => g.name == name).ToArray();
+
     public static void Input(params string[] lines) => Game.Run(new StringReader(string.Join("\n", lines)));
 
     public static GameObject Find(string name) =>

@@ -17,6 +17,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static int suspended;
         static double fixedTime;
+        /// <summary>Hooks of the other stand-ins: the end of each frame (after LateUpdate) and a reset.</summary>
+        internal static event Action frameEnd, reset;
 
         /// <summary>Runs one frame of 0.02 s unscaled time.</summary>
         public static void Frame()
@@ -45,6 +47,7 @@ namespace UnityEngine
             foreach (var c in coroutines.ToArray())
                 if (c.frame < Time.frameCount && Time.now + 1e-6 >= c.wakeAt && coroutines.Contains(c)) Step(c);
             Each("LateUpdate");
+            frameEnd?.Invoke();
             foreach (var d in destroys.Where(d => Time.now + 1e-6 >= d.at).ToArray())
             {
                 destroys.Remove(d);
@@ -60,6 +63,7 @@ namespace UnityEngine
             suspended = 0; fixedTime = 0;
             Time.Reset(); Input.Reset(); Screen.Reset(); SceneManager.Reset(); PlayerPrefs.Reset();
             QualitySettings.Reset(); AudioListener.volume = 1f; Cursor.Reset(); Application.quitRequested = false;
+            reset?.Invoke();
         }
 
         /// <summary>A GameObject outside every scene, never run and kept across loads, for Instantiate.</summary>
