@@ -103,11 +103,11 @@ public static class Scenes
         var looks = lobbyPlayer.GetComponent<NetworkCharacterCustomizer>();
         looks.allCategories = Looks(lobbyPlayer.transform);
         looks.nameText = NameLabel(lobbyPlayer.transform, 2.3f);
-        foreach (var side in new[] { -1f, 1f })
+        foreach (var (side, x) in new[] { ("Left", -0.4f), ("Right", 0.4f) })
         {
-            var at = new Vector3(0.4f * side, 1.2f, 0.3f);
-            var hand = Obj(side < 0 ? "LeftHandTarget" : "RightHandTarget", lobbyPlayer.transform, at, typeof(LobbyFollowPos)).GetComponent<LobbyFollowPos>();
-            hand.ik = Obj(side < 0 ? "LeftHandIK" : "RightHandIK", lobbyPlayer.transform, at, typeof(TwoBoneIKConstraint)).GetComponent<TwoBoneIKConstraint>();
+            var at = new Vector3(x, 1.2f, 0.3f);
+            var hand = Obj(side + "HandTarget", lobbyPlayer.transform, at, typeof(LobbyFollowPos)).GetComponent<LobbyFollowPos>();
+            hand.ik = Obj(side + "HandIK", lobbyPlayer.transform, at, typeof(TwoBoneIKConstraint)).GetComponent<TwoBoneIKConstraint>();
         }
     }
 
@@ -382,12 +382,11 @@ public static class Scenes
         Obj("Floor", null, new Vector3(0f, -0.5f, 0f), typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
     }
 
-    static BoxCollider Trigger(GameObject g, Vector3 size)
+    static void Trigger(GameObject g, Vector3 size)
     {
         var box = g.GetComponent<BoxCollider>();
         box.size = size;
         box.isTrigger = true;
-        return box;
     }
 
     /// <summary>Build index 1: the match, with the environment's networked and offline objects.</summary>
