@@ -250,7 +250,7 @@ public static class Scenes
         placement.previewValidPrefab = Prefab("PlacementPreviewValid", typeof(MeshRenderer));
         placement.previewInvalidPrefab = Prefab("PlacementPreviewInvalid", typeof(MeshRenderer));
         placement.placedPrefab = Prefab("PlacedObject", typeof(NetworkIdentity), typeof(BoxCollider));
-        placement.placementMask = 1;
+        placement.placementMask = Physics.DefaultRaycastLayers;
         ping.objectPrefab = Prefab("Ping", typeof(NetworkIdentity), typeof(MeshRenderer));
         vaulting.vaultLayer = 1 << Vault;
         marker.customWallLayer = 1 << CustomWall;
@@ -377,10 +377,16 @@ public static class Scenes
         Button("LobbyBack", menu.lobbyPanel, null, menu.GetMainButton);
     }
 
-    static void Floor()
+    /// <summary>A box collider on a layer, for the bodies and the player's tools.</summary>
+    static GameObject Block(string name, int layer, Vector3 position, Vector3 size, params Type[] types)
     {
-        Obj("Floor", null, new Vector3(0f, -0.5f, 0f), typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+        var block = Obj(name, null, position, types.Prepend(typeof(BoxCollider)).ToArray());
+        block.layer = layer;
+        block.GetComponent<BoxCollider>().size = size;
+        return block;
     }
+
+    static void Floor() => Block("Floor", 0, new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 100f));
 
     static void Trigger(GameObject g, Vector3 size)
     {
@@ -389,11 +395,26 @@ public static class Scenes
         box.isTrigger = true;
     }
 
-    /// <summary>Build index 1: the match, with the environment's networked and offline objects.</summary>
+    /// <summary>
+    /// Build index 1: the match, with the environment's networked and offline objects. From the first
+    /// spawn point (-3, 1, 0), facing +Z: the jump-assist box and the wall ahead, the hookable box 45° to
+    /// the left, the grapple surface within reach on the left, the vault ledge back-left, the grapple
+    /// target and the custom wall behind, and water back-right.
+    /// </summary>
     public static void Design()
     {
         Floor();
         SpawnPoints("DesignSpawnPoints", new Vector3(0f, 1f, 0f));
+        Block("JumpBox", Box, new Vector3(-3f, 0.5f, 5f), new Vector3(2f, 1f, 1f));
+        Block("Wall", Wall, new Vector3(-3f, 2.5f, 12f), new Vector3(6f, 5f, 0.5f));
+        Block("HookBox", GrappleTarget, new Vector3(-9f, 0.5f, 6f), Vector3.one, typeof(Rigidbody), typeof(NetworkIdentity));
+        Block("GrappleSurface", GrappleSurface, new Vector3(-5f, 1.5f, 0f), new Vector3(0.5f, 3f, 2f));
+        var ledge = Block("VaultLedge", Vault, new Vector3(-7f, 0.6f, -4f), new Vector3(2f, 1.2f, 2f));
+        var edge = ledge.AddComponent<BoxCollider>();
+        (edge.size, edge.isTrigger) = (new Vector3(2.6f, 1.2f, 2.6f), true);
+        Block("GrappleTarget", GrappleTarget, new Vector3(-3f, 2f, -16f), new Vector3(2f, 4f, 1f));
+        Block("CustomWall", CustomWall, new Vector3(-3f, 2.5f, -22f), new Vector3(6f, 5f, 0.5f));
+        Trigger(Block("Water", Water, new Vector3(1f, 0.25f, -4f), Vector3.one), new Vector3(3f, 0.5f, 3f));
         Off(Obj("HUDNavigationSystem", null, Vector3.zero).AddComponent<HUDNavigationSystem>());
         Obj("TimeController", null, Vector3.zero, typeof(TimeController));
 

@@ -1,4 +1,5 @@
-// Stand-in for CMF's ThirdPersonCameraController: turns its transform by the Mouse X and Mouse Y axes.
+// Stand-in for CMF's ThirdPersonCameraController: aims its transform in world space by the Mouse X and Mouse Y axes,
+// so the body that turns toward its heading does not turn it further.
 using UnityEngine;
 
 namespace CMF
@@ -11,15 +12,15 @@ namespace CMF
 
         void Start()
         {
-            yaw = transform.localEulerAngles.y;
-            pitch = Mathf.DeltaAngle(0f, transform.localEulerAngles.x);
+            yaw = transform.eulerAngles.y;
+            pitch = Mathf.DeltaAngle(0f, transform.eulerAngles.x);
         }
 
         void Update()
         {
             yaw += Input.GetAxis("Mouse X") * cameraSpeed * Time.deltaTime;
             pitch = Mathf.Clamp(pitch - Input.GetAxis("Mouse Y") * cameraSpeed * Time.deltaTime, -upperVerticalLimit, lowerVerticalLimit);
-            transform.localRotation = Quaternion.Euler(pitch, yaw, 0f);
+            transform.rotation = Quaternion.Euler(pitch, yaw, 0f);
         }
     }
 }

@@ -34,6 +34,11 @@ public struct Vector3
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     public Vector3(float x, float y) : this(x, y, 0) { }
+    internal float this[int i]
+    {
+        get => i == 0 ? x : i == 1 ? y : z;
+        set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
+    }
     public static Vector3 zero => new(0, 0, 0); public static Vector3 one => new(1, 1, 1);
     public static Vector3 up => new(0, 1, 0); public static Vector3 down => new(0, -1, 0);
     public static Vector3 forward => new(0, 0, 1); public static Vector3 back => new(0, 0, -1);

@@ -1,0 +1,169 @@
+using UnityEngine;
+using UnityEngine.Animations.Rigging;
+using UnityEngine.UI;
+using Xunit;
+using static Play;
+
+/// <summary>The player's jobs in "Design", from the first spawn point (-3, 1, 0) facing +Z.</summary>
+public class PlayerTests
+{
+    static GameObject Player => Find("GamePlayer(Clone)");
+    static Rigidbody Body => Player.GetComponent<Rigidbody>();
+    static Animator Animator => Player.transform.Find("Model").GetComponent<Animator>();
+
+    [Fact]
+    public void WasdWalksWhileGroundedAndShiftSprints()
+    {
+        Host(match: true);
+        Input("20 W");
+        Near(new Vector3(-3f, 1f, 0f), Player.transform.position);
+
+        Input("Space", "20 W");
+        Near(new Vector3(-3f, 1f, 1.2f), Player.transform.position, 0.05f);
+        Assert.True(Animator.GetBool("forward") && !Animator.GetBool("back") && !Animator.GetBool("sprint") && !Animator.GetBool("jump"));
+
+        Input("20 W LeftShift");
+        Assert.Equal(6f, Player.GetComponent<FirstPersonController>().walkSpeed);
+        Assert.True(Animator.GetBool("sprint"));
+        Assert.InRange(Player.transform.position.z, 3.5f, 3.65f);
+    }
+
+    [Fact]
+    public void InTheAirWasdPushesAlongTheCameraTowardTheAirborneSpeed()
+    {
+        Host(match: true);
+        Input("Space", "10 Mouse_X=9", "20");
+        Player.transform.position += Vector3.up * 20f;
+        Input("10 W");
+        Assert.True(Body.linearVelocity.x > 0.2f && Mathf.Abs(Body.linearVelocity.z) < 0.05f, Body.linearVelocity.ToString());
+        Assert.True(Player.GetComponent<TransformWASD>().speed > 10f);
+        Assert.True(Animator.GetBool("jump"));
+    }
+
+    [Fact]
+    public void FAtTheGrappleSurfaceHoldsTheBodyAndSpawnsTheSpike()
+    {
+        Host(match: true);
+        Input("Space", "F", "5");
+        Assert.False(Body.isKinematic);
+        Assert.Empty(All("HookSpike(Clone)"));
+
+        Input("10 Mouse_X=-9", "5");
+        Assert.True(Find("GrabInfo").activeSelf);
+        Input("F", "5");
+        var hand = Player.transform.Find("Model/LeftHandIK").GetComponent<TwoBoneIKConstraint>();
+        Assert.True(Body.isKinematic && Find("ReleaseInfo").activeSelf && !Find("GrabInfo").activeSelf);
+        Near(new Vector3(-4.75f, 1.7f, 0f), Find("HookSpike(Clone)").transform.position);
+        Assert.Equal(1f, hand.weight);
+
+        Input("F", "5");
+        Assert.False(Body.isKinematic);
+        Assert.Equal(0f, hand.weight);
+
+        Player.transform.position += Vector3.up * 0.5f;
+        Input("F", "Space", "1");
+        Assert.True(Body.linearVelocity.y > 9f);
+    }
+
+    [Fact]
+    public void HoldingTheLeftButtonPullsThePlayerToTheTargetOrAHookedBoxToThePlayer()
+    {
+        Host(match: true);
+        Input("20 Mouse_X=9", "20", "40 Mouse0");
+        var rope = Find("GrappleRope").transform;
+        Assert.True(rope.localScale.z > 5f);
+        Assert.True(Player.transform.position.z < -2f);
+        Input("80 Mouse0");
+        Assert.InRange(Player.transform.position.z, -15.2f, -15f);
+        Input("2");
+        Assert.Equal(Vector3.zero, rope.localScale);
+
+        Host(match: true);
+        Input("10 Mouse_X=-4.5", "20", "90 Mouse0");
+        Assert.True(Vector3.Distance(Find("HookBox").transform.position, Player.transform.position) < 1.5f);
+        Near(new Vector3(-3f, 1f, 0f), Player.transform.position, 0.05f);
+    }
+
+    [Fact]
+    public void PlacementPreviewsFlatGroundAsValidSteepSurfacesAsInvalidAndPlacesOnClick()
+    {
+        Host(match: true);
+        Input("Alpha3", "10 Mouse_X=-9", "Mouse0", "5");
+        Assert.True(Find("PlacementPreviewInvalid(Clone)").activeSelf);
+        Assert.False(Find("PlacementPreviewValid(Clone)").activeSelf);
+        Assert.Empty(All("PlacedObject(Clone)"));
+
+        Input("10 Mouse_X=9 Mouse_Y=-3", "5");
+        var valid = Find("PlacementPreviewValid(Clone)");
+        Assert.True(valid.activeSelf);
+        Near(new Vector3(-3f, 0f, 2.94f), valid.transform.position);
+        Input("Mouse0", "1");
+        Near(valid.transform.position, Find("PlacedObject(Clone)").transform.position);
+    }
+
+    [Fact]
+    public void TheMiddleButtonDropsAPingWhereTheViewHits()
+    {
+        Host(match: true);
+        Input("Mouse2", "1");
+        var ping = Find("Ping(Clone)").transform;
+        Near(new Vector3(-3f, 1.7f, 11.75f), ping.position);
+        Near(Vector3.back, ping.forward);
+    }
+
+    [Fact]
+    public void TheMarkerIsGreenOnAWallRedOnACustomWallAndFadedElsewhere()
+    {
+        Host(match: true);
+        var marker = Get<Image>("Marker");
+        Assert.Equal(Color.green, marker.color);
+        Assert.Equal(50f * (1f + 11.75f / 20f), marker.rectTransform.sizeDelta.x, 3);
+
+        Input("20 Mouse_X=9", "1");
+        Assert.Equal(Color.red, marker.color);
+        Assert.Equal(50f, marker.rectTransform.sizeDelta.x);
+
+        Input("10 Mouse_X=9", "1");
+        Assert.Equal(new Color(1f, 1f, 1f, 0.2f), marker.color);
+        Assert.Equal(new Vector2(400f, 400f), marker.rectTransform.sizeDelta);
+        Assert.Equal(Vector2.zero, marker.rectTransform.anchoredPosition);
+    }
+
+    [Fact]
+    public void BumpingTheBoxSideClimbsSmoothlyOnTop()
+    {
+        Host(match: true);
+        Input("Space", "70 W", "8");
+        Assert.InRange(Player.transform.position.y, 1.05f, 2.5f);
+        Assert.False(Body.useGravity);
+        Input("17");
+        Near(new Vector3(-2f, 3f, 4.1f), Player.transform.position, 0.1f);
+        Assert.True(Body.useGravity);
+    }
+
+    [Fact]
+    public void NTogglesFlyingThroughWalls()
+    {
+        Host(match: true);
+        Input("N", "100 W");
+        Near(new Vector3(-3f, 1f, 20f), Player.transform.position);
+        Input("10 LeftControl");
+        Near(new Vector3(-3f, -1f, 20f), Player.transform.position);
+
+        Input("N", "1");
+        Assert.True(!Body.isKinematic && Body.useGravity);
+    }
+
+    [Fact]
+    public void EStretchesARopeToThePointInViewAndKeepsItThere()
+    {
+        Host(match: true);
+        Input("E", "1");
+        var rope = Find("Rope(Clone)").transform;
+        Near(new Vector3(-3f, 1.35f, 5.875f), rope.position);
+        Assert.Equal(Vector3.Distance(Player.transform.position, new Vector3(-3f, 1.7f, 11.75f)) / 2f, rope.localScale.y, 3);
+
+        Input("20 Mouse_X=9", "1");
+        Near(new Vector3(-3f, 1.35f, -7.75f), rope.position, 0.05f);
+    }
+}
