@@ -405,7 +405,7 @@ public static class Scenes
     {
         Floor();
         SpawnPoints("DesignSpawnPoints", new Vector3(0f, 1f, 0f));
-        Block("JumpBox", Box, new Vector3(-3f, 0.5f, 5f), new Vector3(2f, 1f, 1f));
+        Block("JumpBox", Box, new Vector3(-3f, 0.5f, 6f), new Vector3(2f, 1f, 3f));
         Block("Wall", Wall, new Vector3(-3f, 2.5f, 12f), new Vector3(6f, 5f, 0.5f));
         Block("HookBox", GrappleTarget, new Vector3(-9f, 0.5f, 6f), Vector3.one, typeof(Rigidbody), typeof(NetworkIdentity));
         Block("GrappleSurface", GrappleSurface, new Vector3(-5f, 1.5f, 0f), new Vector3(0.5f, 3f, 2f));

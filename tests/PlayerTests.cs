@@ -139,6 +139,9 @@ public class PlayerTests
         Input("17");
         Near(new Vector3(-2f, 3f, 4.1f), Player.transform.position, 0.1f);
         Assert.True(Body.useGravity);
+        Input("40 W");
+        Assert.Equal(2f, Player.transform.position.y, 2);
+        Assert.InRange(Player.transform.position.z, 4.5f, 7.5f);
     }
 
     [Fact]

@@ -111,7 +111,6 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~4;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        const float Touch = 1e-3f;
         static HashSet<(Collider, Collider)> triggers = new HashSet<(Collider, Collider)>(), touches = new HashSet<(Collider, Collider)>();
 
         static List<Collider> Colliders(int layerMask) =>
@@ -189,16 +188,16 @@ namespace UnityEngine
             return least;
         }
 
-        /// <summary>Pushes the body's collider out of a solid one along the axis of least depth; true while they touch.</summary>
+        /// <summary>Pushes the body's collider out of a solid one along the axis of least depth; true when they overlapped.</summary>
         static bool PushOut(Rigidbody body, Collider own, Collider other, out ContactPoint contact)
         {
             Bounds a = own.bounds, b = other.bounds;
             contact = default;
             float depth = Overlap(a, b, out int axis);
-            if (depth < -Touch) return false;
+            if (depth <= 0f) return false;
             var normal = Vector3.zero;
             normal[axis] = a.center[axis] < b.center[axis] ? -1f : 1f;
-            if (depth > 0f) body.position += normal * depth;
+            body.position += normal * depth;
             float into = Vector3.Dot(body.linearVelocity, normal);
             if (into < 0f) body.linearVelocity -= normal * into;
             contact = new ContactPoint { point = Clamp(a.center, b), normal = normal };
