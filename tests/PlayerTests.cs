@@ -10,6 +10,8 @@ public class PlayerTests
     static GameObject Player => Find("GamePlayer(Clone)");
     static Rigidbody Body => Player.GetComponent<Rigidbody>();
     static Animator Animator => Player.transform.Find("Model").GetComponent<Animator>();
+    /// <summary>Where the view from the spawn point meets the wall ahead.</summary>
+    static readonly Vector3 WallPoint = new Vector3(-3f, 1.7f, 11.75f);
 
     [Fact]
     public void WasdWalksWhileGroundedAndShiftSprints()
@@ -107,7 +109,7 @@ public class PlayerTests
         Host(match: true);
         Input("Mouse2", "1");
         var ping = Find("Ping(Clone)").transform;
-        Near(new Vector3(-3f, 1.7f, 11.75f), ping.position);
+        Near(WallPoint, ping.position);
         Near(Vector3.back, ping.forward);
     }
 
@@ -164,7 +166,7 @@ public class PlayerTests
         Input("E", "1");
         var rope = Find("Rope(Clone)").transform;
         Near(new Vector3(-3f, 1.35f, 5.875f), rope.position);
-        Assert.Equal(Vector3.Distance(Player.transform.position, new Vector3(-3f, 1.7f, 11.75f)) / 2f, rope.localScale.y, 3);
+        Assert.Equal(Vector3.Distance(Player.transform.position, WallPoint) / 2f, rope.localScale.y, 3);
 
         Input("20 Mouse_X=9", "1");
         Near(new Vector3(-3f, 1.35f, -7.75f), rope.position, 0.05f);

@@ -126,23 +126,26 @@ namespace UnityEngine
         public static void Simulate(float step)
         {
             var all = Colliders(~0);
+            var bodyOf = all.ToDictionary(c => c, c => c.attachedRigidbody);
+            var solid = all.Where(c => !c.isTrigger).ToList();
             var contacts = new Dictionary<(Collider, Collider), ContactPoint>();
-            foreach (var body in all.Select(c => c.attachedRigidbody).Where(b => b != null && !b.isKinematic).Distinct().ToList())
+            foreach (var body in bodyOf.Values.Where(b => b != null && !b.isKinematic).Distinct().ToList())
             {
                 if (body.useGravity) body.linearVelocity += gravity * step;
                 body.position += body.linearVelocity * step;
-                foreach (var own in all.Where(c => !c.isTrigger && c.attachedRigidbody == body))
-                    foreach (var other in all.Where(c => !c.isTrigger && c.attachedRigidbody != body))
+                foreach (var own in solid.Where(c => bodyOf[c] == body))
+                    foreach (var other in solid.Where(c => bodyOf[c] != body))
                         if (PushOut(body, own, other, out var contact) && !contacts.ContainsKey((other, own))) contacts[(own, other)] = contact;
             }
 
+            var bounds = all.ToDictionary(c => c, c => c.bounds);
             var overlaps = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((a.isTrigger || b.isTrigger) && (ra != null || rb != null) && ra != rb && Overlap(a.bounds, b.bounds) > 0f) overlaps.Add((a, b));
+                    Rigidbody ra = bodyOf[a], rb = bodyOf[b];
+                    if ((a.isTrigger || b.isTrigger) && (ra != null || rb != null) && ra != rb && Overlap(bounds[a], bounds[b]) > 0f) overlaps.Add((a, b));
                 }
             foreach (var pair in triggers.Where(p => !overlaps.Contains(p) && Alive(p.Item1) && Alive(p.Item2)).ToList()) Send(pair, "OnTriggerExit");
             foreach (var pair in overlaps) Send(pair, triggers.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
