@@ -8,6 +8,31 @@ using static Play;
 public class MenuTests
 {
     [Fact]
+    public void PanelsFadeAndSlideTheirButtonsInOneAfterAnotherAndEndInactive()
+    {
+        Start();
+        Input("100");
+        var main = Find("MainPanel");
+        Assert.True(main.activeSelf && main.GetComponent<CanvasGroup>().alpha == 1f);
+        Assert.Equal(-864.85f, Find("Quit").transform.localPosition.x, 2);
+        foreach (var name in new[] { "CustomPanel", "SettingsPanel", "OnlinePanel", "LobbyPanel" })
+            Assert.True(!Find(name).activeSelf && Find(name).GetComponent<CanvasGroup>().alpha == 0f, name);
+        Assert.Equal(-1528f, Find("Apply").transform.localPosition.x, 2);
+
+        Input("Custom", "40");
+        Assert.True(Find("BodyRow").transform.localPosition.x > -1000f && Find("BagRow").transform.localPosition.x == -1528f);
+        Assert.False(Get<CharacterDragMover>("Main Camera").isCustomizeStart);
+        Input("40");
+        Assert.True(!main.activeSelf && Find("CustomPanel").GetComponent<CanvasGroup>().alpha == 1f);
+        Assert.Equal(-864.9f, Find("BagRow").transform.localPosition.x, 2);
+        Assert.True(Get<CharacterDragMover>("Main Camera").isCustomizeStart);
+
+        Input("CustomBack", "80");
+        Assert.True(main.activeSelf && !Find("CustomPanel").activeSelf);
+        Assert.False(Get<CharacterDragMover>("Main Camera").isCustomizeStart);
+    }
+
+    [Fact]
     public void PlayLoadsTheSceneAtBuildIndexOne()
     {
         Start();

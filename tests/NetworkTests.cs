@@ -20,6 +20,11 @@ public class NetworkTests
         var player = Find("LobbyPlayer(Clone)");
         Near(Find("LobbySpawnPoint1").transform.position, player.transform.position);
         Assert.True(player.GetComponent<NetworkCharacterCustomizer>().isLocalPlayer);
+
+        Input("50");
+        var camera = Find("Main Camera").transform;
+        Near(new Vector3(-12.242422f, 132.07077f, -9.601494f), camera.position);
+        Near(new Vector3(356.59537f, 176.73701f, 0f), camera.eulerAngles, 0.05f);
     }
 
     [Fact]

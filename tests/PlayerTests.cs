@@ -87,6 +87,20 @@ public class PlayerTests
     }
 
     [Fact]
+    public void TheSpearFliesToTheWallInViewAndEndsFacingIntoIt()
+    {
+        Host(match: true);
+        Input("Alpha2", "5");
+        Near(WallPoint, Find("SpearPreviewValid(Clone)").transform.position);
+        Input("Mouse0", "4");
+        var spear = Find("Spear(Clone)").transform;
+        Assert.InRange(spear.position.z, 1f, WallPoint.z - 0.5f);
+        Input("20");
+        Near(WallPoint, spear.position);
+        Near(Vector3.forward, spear.forward);
+    }
+
+    [Fact]
     public void PlacementPreviewsFlatGroundAsValidSteepSurfacesAsInvalidAndPlacesOnClick()
     {
         Host(match: true);
@@ -101,6 +115,24 @@ public class PlayerTests
         Near(new Vector3(-3f, 0f, 2.94f), valid.transform.position);
         Input("Mouse0", "1");
         Near(valid.transform.position, Find("PlacedObject(Clone)").transform.position);
+    }
+
+    [Fact]
+    public void SlotKeysHighlightAndScaleTheirSlotAndTurnOnOnlyItsTool()
+    {
+        Host(match: true);
+        var manager = Player.GetComponent<GameManager>();
+        Input("Alpha2", "20");
+        Assert.True(Find("Slot2").transform.Find("Highlight").gameObject.activeSelf && !Find("Slot1").transform.Find("Highlight").gameObject.activeSelf);
+        Near(Vector3.one * 1.2f, Find("Slot2").transform.localScale);
+        Near(Vector3.one, Find("Slot1").transform.localScale);
+        Assert.True(manager.spear.enabled && !manager.placementSystem.enabled && !manager.grapplingHook.isActive);
+
+        Input("Alpha3", "Alpha4", "20");
+        Near(Vector3.one * 1.2f, Find("Slot3").transform.localScale);
+        Assert.True(manager.placementSystem.enabled && !manager.spear.enabled);
+        Input("Alpha1", "5");
+        Assert.True(manager.grapplingHook.isActive && !manager.placementSystem.enabled);
     }
 
     [Fact]
@@ -129,6 +161,24 @@ public class PlayerTests
         Assert.Equal(new Color(1f, 1f, 1f, 0.2f), marker.color);
         Assert.Equal(new Vector2(400f, 400f), marker.rectTransform.sizeDelta);
         Assert.Equal(Vector2.zero, marker.rectTransform.anchoredPosition);
+    }
+
+    [Fact]
+    public void TouchingTheLedgeLiftsThenClimbsOnTopAndWaterPlaysSwim()
+    {
+        Host(match: true);
+        Input("Space", "15 Mouse_X=-9", "20", "62 W", "5");
+        Assert.InRange(Player.transform.position.y, 1.4f, 2.5f);
+        Assert.True(Animator.GetCurrentAnimatorStateInfo(0).IsName("WallClimb"));
+        Input("25");
+        Assert.True(Player.transform.position.y > 3.5f);
+        Input("30");
+        Assert.Equal(2.2f, Player.transform.position.y, 2);
+        Assert.InRange(Player.transform.position.x, -8f, -6f);
+
+        Host(match: true);
+        Input("Space", "15 Mouse_X=9", "20", "70 W");
+        Assert.True(Animator.GetCurrentAnimatorStateInfo(0).IsName("swim"));
     }
 
     [Fact]
