@@ -33,7 +33,7 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>The object kept across loads, left out of object searches, whose Update moves every tween on in scaled time.</summary>
+    /// <summary>The object kept across loads, left out of FindObjectsByType, whose Update moves every tween on in scaled time.</summary>
     class TweenRunner : MonoBehaviour
     {
         static readonly List<Tween> tweens = new List<Tween>();

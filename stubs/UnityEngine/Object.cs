@@ -25,7 +25,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target) => Engine.GameObjectOf(target).transform.root.gameObject.keep = true;
         public static T FindAnyObjectByType<T>() where T : Object => Engine.Active().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
         public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object
-            => Engine.objects.Where(g => !g.hidden).Where(g => findObjectsInactive == FindObjectsInactive.Include ? !g.transform.root.gameObject.prefab : g.activeInHierarchy)
+            => Engine.objects.Where(g => !g.hidden && (findObjectsInactive == FindObjectsInactive.Include ? !g.transform.root.gameObject.prefab : g.activeInHierarchy))
                 .SelectMany(g => g.components.Prepend<Object>(g)).OfType<T>().ToArray();
     }
 
