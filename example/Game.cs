@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Animations.Rigging;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -92,7 +93,10 @@ public static class Game
         }
     }
 
-    /// <summary>Each loaded object: its path, whether it is active, its position and any text it shows.</summary>
+    /// <summary>
+    /// Each loaded object: its path, whether it is active, its position, what else shows of it (see
+    /// Shows) and any text it shows.
+    /// </summary>
     public static string Print()
     {
         var text = new StringBuilder();
@@ -100,7 +104,7 @@ public static class Game
         {
             var path = g.name;
             for (var t = g.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-            text.Append(path).Append(g.activeInHierarchy ? " active " : " inactive ").Append(g.transform.position);
+            text.Append(path).Append(g.activeInHierarchy ? " active " : " inactive ").Append(g.transform.position).Append(Shows(g));
             var shown = g.GetComponent<TMP_Text>()?.text ?? g.GetComponent<TMP_InputField>()?.text;
             if (g.GetComponent<TMP_Dropdown>() is TMP_Dropdown d && d.options.Count > 0) shown = d.options[d.value].text;
             if (!string.IsNullOrEmpty(shown)) text.Append(" \"").Append(shown).Append('"');
@@ -108,4 +112,23 @@ public static class Game
         }
         return text.ToString();
     }
+
+    /// <summary>
+    /// Its own turn and scale when not plain, its material and colour, its spring rope's length, its
+    /// IK weight, whether its animator runs, and the time scale on the time controller.
+    /// </summary>
+    static string Shows(GameObject g)
+    {
+        var shows = new StringBuilder();
+        if (g.transform.localRotation != Quaternion.identity) shows.Append(" turned ").Append(g.transform.localEulerAngles);
+        if (g.transform.localScale != Vector3.one) shows.Append(" scaled ").Append(g.transform.localScale);
+        if (g.GetComponent<Renderer>()?.material is Material material) shows.Append(' ').Append(material.name).Append(' ').Append(material.color);
+        if (g.GetComponent<SpringJoint>() is SpringJoint joint) shows.Append(" rope ").Append(Number(joint.maxDistance));
+        if (g.GetComponent<TwoBoneIKConstraint>() is TwoBoneIKConstraint ik) shows.Append(" weight ").Append(Number(ik.weight));
+        if (g.GetComponent<Animator>() is Animator animator) shows.Append(animator.enabled ? " animator on" : " animator off");
+        if (g.GetComponent<TimeController>() != null) shows.Append(" time scale ").Append(Number(Time.timeScale));
+        return shows.ToString();
+    }
+
+    static string Number(float value) => value.ToString("F2", CultureInfo.InvariantCulture);
 }

@@ -158,6 +158,7 @@ public static class Scenes
         var gunVfx = Obj("GunVfx", gun.transform, new Vector3(0f, 0f, 0.3f));
         gunVfx.SetActive(false);
         var rightRest = Obj("RightHandRest", player.transform, new Vector3(0.4f, 0.2f, 0.3f));
+        rightHand.pos = rightRest.transform;
         var ropeStart = Obj("RopeStart", player.transform, new Vector3(0.4f, 0.3f, 0.4f));
         var ropeEnd = Obj("RopeEnd", player.transform, new Vector3(0.2f, 0.6f, 0.9f));
         var ropeGrip = Obj("RopeGrip", player.transform, ropeStart.transform.localPosition, typeof(TimedMover)).GetComponent<TimedMover>();
@@ -195,6 +196,7 @@ public static class Scenes
         marker.markerImage = Ui<Image>("Marker", hud, null);
         var hookMarker = Ui<UIFollow3DObject>("HookMarker", hud, null);
         hookMarker.targetObject = hookPoint;
+        hookMarker.offset = Vector3.zero;
         hookMarker.mainCamera = camera;
         var readyCanvas = Obj("ReadyCanvas", player.transform, Vector3.zero, typeof(RectTransform));
         Button("Ready", readyCanvas, null, ready.ReadyForStart);
@@ -399,7 +401,9 @@ public static class Scenes
     /// Build index 1: the match, with the environment's networked and offline objects. From the first
     /// spawn point (-3, 1, 0), facing +Z: the jump-assist box and the wall ahead, the hookable box 45° to
     /// the left, the grapple surface within reach on the left, the vault ledge back-left, the grapple
-    /// target and the custom wall behind, and water back-right.
+    /// target and the custom wall behind, and water back-right. Further off, flown to with N: the chain
+    /// sphere 18 to the right with the jump platform just ahead of its near side, and the moving
+    /// platform and the ladder past the wall.
     /// </summary>
     public static void Design()
     {
@@ -420,12 +424,13 @@ public static class Scenes
 
         var chain = Obj("ChainSphere", null, new Vector3(15f, 1f, 0f), typeof(NetworkIdentity), typeof(BoxCollider), typeof(ChainSphere)).GetComponent<ChainSphere>();
         Trigger(chain.gameObject, new Vector3(6f, 2f, 6f));
-        chain.rope = Off(chain.gameObject.AddComponent<Rope>());
+        var rope = Obj("Rope", chain.transform, Vector3.zero, typeof(MeshRenderer));
+        chain.rope = Off(rope.AddComponent<Rope>());
         chain.connection1 = Off(Obj("Connection1", chain.transform, Vector3.zero, typeof(RopeConnection)).GetComponent<RopeConnection>());
         chain.connection2 = Off(Obj("Connection2", chain.transform, Vector3.zero, typeof(RopeConnection)).GetComponent<RopeConnection>());
-        chain.ropeMaterial = Material("Rope");
+        chain.ropeMaterial = rope.GetComponent<MeshRenderer>().material = Material("Rope");
 
-        var jump = Obj("JumpPlatform", null, new Vector3(-15f, 0.1f, 0f), typeof(NetworkIdentity), typeof(BoxCollider), typeof(JumpPlatform));
+        var jump = Obj("JumpPlatform", null, new Vector3(12f, 0.1f, 5f), typeof(NetworkIdentity), typeof(BoxCollider), typeof(JumpPlatform));
         Trigger(jump, new Vector3(3f, 0.5f, 3f));
         jump.GetComponent<JumpPlatform>().chainSphere = chain;
 

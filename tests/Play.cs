@@ -23,11 +23,12 @@ static class Play
         Input("1");
     }
 
-    /// <summary>Hosts from the menu; with match, starts it and clicks Ready.</summary>
-    public static void Host(bool match = false)
+    /// <summary>Hosts from the menu; with join, a second player joins; with match, starts it and clicks Ready.</summary>
+    public static void Host(bool match = false, bool join = false)
     {
         Start();
         Input("50", "Online", "80", "Host", "5");
+        if (join) Input("Join", "5");
         if (match) Input("Lobby", "80", "Start", "5", "Ready", "5");
     }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Animations.Rigging;
 using UnityEngine.UI;
 using Xunit;
 using static Play;
@@ -48,5 +49,78 @@ public class VisualTests
         Assert.Contains(first, v => v.y != 0f);
         Assert.NotEqual(first.Select(v => v.y), mesh.vertices.Select(v => v.y));
         Assert.Equal(first.Select(v => v.x), mesh.vertices.Select(v => v.x));
+    }
+
+    static Transform Player => Find("GamePlayer(Clone)").transform;
+
+    [Fact]
+    public void HandTargetsFollowTheirTargetsAndWithoutOneTheIkDrops()
+    {
+        Host();
+        Input("50");
+        Near(Find("Main Camera").transform.position, Find("LobbyPlayer(Clone)").transform.Find("LeftHandTarget").position);
+        Input("Lobby", "80", "Start", "5", "Ready", "5");
+        Near(Find("RightHandRest").transform.position, Player.Find("Model/RightHandTarget").position);
+        Assert.Equal(1f, Player.Find("Model/RightHandIK").GetComponent<TwoBoneIKConstraint>().weight);
+        Assert.Equal(0f, Player.Find("Model/LeftHandIK").GetComponent<TwoBoneIKConstraint>().weight);
+    }
+
+    [Fact]
+    public void TheBodyTurnsToTheCameraHeadingAndTowardTheRopeWhilePullingWithTheRightHandOnIt()
+    {
+        Host(match: true);
+        Input("Space", "10 Mouse_X=9", "60");
+        Assert.Equal(90f, Player.eulerAngles.y, 0);
+        Input("10 Mouse_X=9", "40 Mouse0");
+        Near((Find("GrappleRope").transform.position - Player.position).normalized, Player.forward, 0.05f);
+        Near(Find("RopeGrip").transform.position, Player.Find("Model/RightHandTarget").position, 0.05f);
+    }
+
+    [Fact]
+    public void TheRopeGripSweepsFromStartToEndWhilePullingAndSnapsBack()
+    {
+        Host(match: true);
+        Input("20 Mouse_X=9", "20", "25 Mouse0");
+        var (start, end, grip) = (Find("RopeStart").transform, Find("RopeEnd").transform, Find("RopeGrip").transform);
+        Near(Vector3.Lerp(start.position, end.position, 0.5f), grip.position, 0.05f);
+        Input("40 Mouse0");
+        Near(end.position, grip.position);
+        Input("2");
+        Near(start.position, grip.position);
+    }
+
+    [Fact]
+    public void TheGunLagsTheMouseAndBobsWhileWalking()
+    {
+        Host(match: true);
+        var (gun, rest) = (Find("Gun").transform, Find("GunPos").transform);
+        Input("10 Mouse_X=9");
+        Near(rest.localPosition + new Vector3(-0.06f, 0f, 0f), gun.localPosition);
+        Input("20", "15 W");
+        Assert.InRange(gun.localPosition.y - rest.localPosition.y, 0.005f, 0.02f);
+    }
+
+    [Fact]
+    public void TheHookMarkerSitsAtItsTargetsScreenPointScaledByDistanceAndHidesBehindTheCamera()
+    {
+        Host(match: true);
+        var (marker, hookPoint, camera) = (Find("HookMarker"), Find("HookPoint").transform, Get<Camera>("PlayerCamera"));
+        Near(camera.WorldToScreenPoint(hookPoint.position), marker.transform.position);
+        Assert.Equal(1f / Vector3.Distance(camera.transform.position, hookPoint.position), marker.transform.localScale.x, 3);
+        marker.GetComponent<UIFollow3DObject>().offset = Vector3.back * 2f;
+        Input("1");
+        Assert.False(marker.activeSelf);
+    }
+
+    [Fact]
+    public void BodyBagAndHeadFadeWhileTheCameraIsNearTheHips()
+    {
+        Host(match: true);
+        var model = Player.Find("Model");
+        string Materials() => string.Join(" ", new[] { model, model.Find("Backpack"), model.Find("Head") }.Select(t => t.GetComponent<Renderer>().material.name));
+        Assert.Equal("BodyFade BagFade HeadFade", Materials());
+        model.Find("Hips").position += Vector3.down * 5f;
+        Input("1");
+        Assert.Equal("Body Bag Head", Materials());
     }
 }
