@@ -68,9 +68,9 @@ public class EnvironmentTests
         var platform = Find("MovingPlatform").transform;
         Assert.True(platform.GetComponent<Animator>().enabled);
         Input("N", "100 W", "15 D");
-        Assert.Equal(platform, Find("GamePlayer(Clone)").transform.parent);
+        Assert.Equal(platform, Player.transform.parent);
         Input("30 D");
-        Assert.Null(Find("GamePlayer(Clone)").transform.parent);
+        Assert.Null(Player.transform.parent);
     }
 
     [Fact]

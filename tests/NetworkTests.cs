@@ -134,7 +134,7 @@ public class NetworkTests
     public void ZTogglesSlide()
     {
         Host(match: true);
-        var fpc = Find("GamePlayer(Clone)").GetComponent<FirstPersonController>();
+        var fpc = Player.GetComponent<FirstPersonController>();
         Input("Z", "1");
         Assert.True(fpc.isSlide);
         Input("Z", "1");
@@ -145,7 +145,7 @@ public class NetworkTests
     public void TheHookSpikeDropsItsStartPointFloatsAndIsDestroyedByTheServer()
     {
         Host(match: true);
-        var prefab = Find("GamePlayer(Clone)").GetComponent<GrapplingHook>().spawnPrefab;
+        var prefab = Player.GetComponent<GrapplingHook>().spawnPrefab;
         var spike = Object.Instantiate(prefab, new Vector3(0f, 3f, 5f), Quaternion.identity);
         NetworkServer.Spawn(spike);
         Input("1");

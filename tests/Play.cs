@@ -53,6 +53,9 @@ static class Play
 
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
 
+    /// <summary>The (first) game player of the match.</summary>
+    public static GameObject Player => Find("GamePlayer(Clone)");
+
     public static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
         Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"expected {expected}, got {actual}");
 }

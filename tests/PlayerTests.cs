@@ -7,7 +7,6 @@ using static Play;
 /// <summary>The player's jobs in "Design", from the first spawn point (-3, 1, 0) facing +Z.</summary>
 public class PlayerTests
 {
-    static GameObject Player => Find("GamePlayer(Clone)");
     static Rigidbody Body => Player.GetComponent<Rigidbody>();
     static Animator Animator => Player.transform.Find("Model").GetComponent<Animator>();
     /// <summary>Where the view from the spawn point meets the wall ahead.</summary>

@@ -51,8 +51,6 @@ public class VisualTests
         Assert.Equal(first.Select(v => v.x), mesh.vertices.Select(v => v.x));
     }
 
-    static Transform Player => Find("GamePlayer(Clone)").transform;
-
     [Fact]
     public void HandTargetsFollowTheirTargetsAndWithoutOneTheIkDrops()
     {
@@ -60,9 +58,9 @@ public class VisualTests
         Input("50");
         Near(Find("Main Camera").transform.position, Find("LobbyPlayer(Clone)").transform.Find("LeftHandTarget").position);
         Input("Lobby", "80", "Start", "5", "Ready", "5");
-        Near(Find("RightHandRest").transform.position, Player.Find("Model/RightHandTarget").position);
-        Assert.Equal(1f, Player.Find("Model/RightHandIK").GetComponent<TwoBoneIKConstraint>().weight);
-        Assert.Equal(0f, Player.Find("Model/LeftHandIK").GetComponent<TwoBoneIKConstraint>().weight);
+        Near(Find("RightHandRest").transform.position, Player.transform.Find("Model/RightHandTarget").position);
+        Assert.Equal(1f, Player.transform.Find("Model/RightHandIK").GetComponent<TwoBoneIKConstraint>().weight);
+        Assert.Equal(0f, Player.transform.Find("Model/LeftHandIK").GetComponent<TwoBoneIKConstraint>().weight);
     }
 
     [Fact]
@@ -70,10 +68,10 @@ public class VisualTests
     {
         Host(match: true);
         Input("Space", "10 Mouse_X=9", "60");
-        Assert.Equal(90f, Player.eulerAngles.y, 0);
+        Assert.Equal(90f, Player.transform.eulerAngles.y, 0);
         Input("10 Mouse_X=9", "40 Mouse0");
-        Near((Find("GrappleRope").transform.position - Player.position).normalized, Player.forward, 0.05f);
-        Near(Find("RopeGrip").transform.position, Player.Find("Model/RightHandTarget").position, 0.05f);
+        Near((Find("GrappleRope").transform.position - Player.transform.position).normalized, Player.transform.forward, 0.05f);
+        Near(Find("RopeGrip").transform.position, Player.transform.Find("Model/RightHandTarget").position, 0.05f);
     }
 
     [Fact]
@@ -116,7 +114,7 @@ public class VisualTests
     public void BodyBagAndHeadFadeWhileTheCameraIsNearTheHips()
     {
         Host(match: true);
-        var model = Player.Find("Model");
+        var model = Player.transform.Find("Model");
         string Materials() => string.Join(" ", new[] { model, model.Find("Backpack"), model.Find("Head") }.Select(t => t.GetComponent<Renderer>().material.name));
         Assert.Equal("BodyFade BagFade HeadFade", Materials());
         model.Find("Hips").position += Vector3.down * 5f;
