@@ -115,7 +115,8 @@ public static class Game
 
     /// <summary>
     /// Its own turn and scale when not plain, its material and colour, its spring rope's length, its
-    /// IK weight, whether its animator runs, and the time scale on the time controller.
+    /// IK weight, whether its animator runs (with its played state and the flags that are on), a UI
+    /// image's colour and size, each script that is off, and the time scale on the time controller.
     /// </summary>
     static string Shows(GameObject g)
     {
@@ -125,7 +126,15 @@ public static class Game
         if (g.GetComponent<Renderer>()?.material is Material material) shows.Append(' ').Append(material.name).Append(' ').Append(material.color);
         if (g.GetComponent<SpringJoint>() is SpringJoint joint) shows.Append(" rope ").Append(Number(joint.maxDistance));
         if (g.GetComponent<TwoBoneIKConstraint>() is TwoBoneIKConstraint ik) shows.Append(" weight ").Append(Number(ik.weight));
-        if (g.GetComponent<Animator>() is Animator animator) shows.Append(animator.enabled ? " animator on" : " animator off");
+        if (g.GetComponent<Animator>() is Animator animator)
+        {
+            shows.Append(animator.enabled ? " animator on" : " animator off");
+            if (animator.playedState != "") shows.Append(" playing ").Append(animator.playedState);
+            if (animator.flagsOn.Any()) shows.Append(" flags ").Append(string.Join(",", animator.flagsOn));
+        }
+        if (g.GetComponent<Image>() is Image image) shows.Append(" image ").Append(image.color).Append(" size ").Append(image.rectTransform.sizeDelta);
+        foreach (var script in g.GetComponentsInChildren<MonoBehaviour>(true).Where(b => b.gameObject == g && !b.enabled))
+            shows.Append(" off ").Append(script.GetType().Name);
         if (g.GetComponent<TimeController>() != null) shows.Append(" time scale ").Append(Number(Time.timeScale));
         return shows.ToString();
     }

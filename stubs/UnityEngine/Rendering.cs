@@ -12,6 +12,9 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void Play(string stateName) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
+        /// <summary>For the host's print: the state played last and the flags that are on.</summary>
+        public string playedState => state;
+        public IEnumerable<string> flagsOn => bools.Where(b => b.Value).Select(b => b.Key);
     }
 
     public struct AnimatorStateInfo

@@ -129,7 +129,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> values;
-        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Program", "PlayerPrefs.txt");
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "Program", "PlayerPrefs.txt");
         static Dictionary<string, string> Values => values ??= File.Exists(FilePath)
             ? File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 2)
                 .ToDictionary(p => Uri.UnescapeDataString(p[0]), p => Uri.UnescapeDataString(p[1]))
