@@ -355,7 +355,7 @@ public static class Scenes
         var net = Obj("NetworkManager", null, Vector3.zero).AddComponent<MyNetworkManager>();
         net.lobbyPlayerPrefab = lobbyPlayer;
         net.gamePlayerPrefab = gamePlayer;
-        net.lobbySpawnTransforms = SpawnPoints("LobbySpawnPoints", new Vector3(-12f, 130f, -20f)).GetComponentsInChildren<Transform>().ToList();
+        net.lobbySpawnTransforms = SpawnPoints("LobbySpawnPoints", new Vector3(-12f, 130f, -20f)).GetComponentsInChildren<Transform>().Skip(1).ToList();
         var roomHelper = Obj("RoomHelper", null, Vector3.zero).AddComponent<NetworkRoomManagerHelper>();
 
         menu.onlinePanel = Panel("OnlinePanel", canvas, out menu.onlineButtonList);

@@ -64,7 +64,7 @@ public class ChainSphere : NetworkBehaviour
     }
     void SetupRope()
     {
-        if (player1 == null || player2 == null) return;
+        if (player1 == null || player2 == null || ropeJoint != null) return;
 
         ropeJoint = player2.gameObject.AddComponent<SpringJoint>(); 
         ropeJoint.connectedBody = rb1; 

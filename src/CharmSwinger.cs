@@ -12,11 +12,13 @@ public class CharmSwinger : MonoBehaviour
     private float targetAngle;
     private float currentAngle;
     private float timer;
+    private Vector3 startAngles;
 
     void Start()
     {
         // Sallanan obje bu objenin kendisidir
         swingingChild = transform;
+        startAngles = swingingChild.localEulerAngles;
 
         // Başlangıç açısını localEulerAngles.x'ten direkt alsın (-95 ile -75 aralığı varsayımıyla)
         currentAngle = swingingChild.localEulerAngles.x;
@@ -42,8 +44,9 @@ public class CharmSwinger : MonoBehaviour
         // Yumuşak geçiş için lerp kullanıyoruz
         currentAngle = Mathf.Lerp(currentAngle, targetAngle, Time.deltaTime * swingSpeed);
 
-        // Only x is replaced. y and z keep their current local values.
-        Vector3 newRotation = swingingChild.localEulerAngles;
+        // Only x is replaced. y and z keep their values from the start: read back each frame, a
+        // pitch past -90 would return them turned by 180.
+        Vector3 newRotation = startAngles;
         newRotation.x = currentAngle;
         swingingChild.localEulerAngles = newRotation;
     }

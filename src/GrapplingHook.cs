@@ -381,7 +381,7 @@ public class GrapplingHook : NetworkBehaviour
         {
             if (isHookedObjectKinematic)
             {
-                hookedObject.position = Vector3.MoveTowards(hookedObject.position, grapplePoint, objectPullSpeed * Time.deltaTime * pullFactor);
+                hookedObject.position = Vector3.MoveTowards(hookedObject.position, hookPoint.position, objectPullSpeed * Time.deltaTime * pullFactor);
             }
             else
             {

@@ -103,7 +103,7 @@ public class MovingPlatform : NetworkBehaviour
     void RemoveParent(NetworkIdentity playerIdentity)
     {
         playerIdentity.transform.SetParent(null);
-        parentIdentity = null;
+        if (parentIdentity == playerIdentity) parentIdentity = null;
         RpcRemoveParent(playerIdentity);
     }
 

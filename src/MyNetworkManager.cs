@@ -37,7 +37,7 @@ public class MyNetworkManager : NetworkManager
 
         int instantiateCounter = 0;
 
-        for (int i = 1; i < spawnPoints.Count; i++)
+        for (int i = 0; i < spawnPoints.Count; i++)
         {
             Transform t = spawnPoints[i];
 
@@ -125,6 +125,7 @@ public class MyNetworkManager : NetworkManager
             if (lobbyParent != null)
             {
                 List<Transform> lobbySpawnPoints = new List<Transform>(lobbyParent.GetComponentsInChildren<Transform>());
+                lobbySpawnPoints.Remove(lobbyParent.transform);
                 InitializeSpawnSlots(lobbySpawnPoints);
             }
             else
@@ -140,6 +141,7 @@ public class MyNetworkManager : NetworkManager
             if (designParent != null)
             {
                 List<Transform> designSpawnPoints = new List<Transform>(designParent.GetComponentsInChildren<Transform>());
+                designSpawnPoints.Remove(designParent.transform);
                 InitializeSpawnSlots(designSpawnPoints);
             }
             else

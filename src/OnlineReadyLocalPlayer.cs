@@ -8,7 +8,7 @@ public class OnlineReadyLocalPlayer : NetworkBehaviour
 
     void Start()
     {
-        manager.GetComponent<GameManager>();
+        manager = GetComponent<GameManager>();
         body = GetComponent<Rigidbody>();
         body.isKinematic = true;
     }

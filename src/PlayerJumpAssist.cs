@@ -45,7 +45,7 @@ public class PlayerJumpAssist : MonoBehaviour
         rb.linearVelocity = Vector3.zero; // Ani hareket olmasın
 
         float boxColliderTopY = box.GetComponent<Collider>().bounds.max.y;
-        climbTarget = new Vector3(transform.position.x + forwardPush, boxColliderTopY + jumpHeight, transform.position.z);
+        climbTarget = new Vector3(transform.position.x + transform.forward.x * forwardPush, boxColliderTopY + jumpHeight, transform.position.z + transform.forward.z * forwardPush);
 
         Invoke("PerformClimb", climbDelay);
     }

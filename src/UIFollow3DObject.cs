@@ -39,6 +39,7 @@ public class UIFollow3DObject : MonoBehaviour
         rectTransform.localScale = Vector3.one * scaleFactor;
 
         // Obje kameranın görüş alanı dışına çıkarsa UI'yi gizle
-        rectTransform.gameObject.SetActive(screenPosition.z > 0);
+        // (scaled to nothing, not deactivated, so that Update still runs and shows it again)
+        if (screenPosition.z <= 0) rectTransform.localScale = Vector3.zero;
     }
 }

@@ -21,6 +21,8 @@ public class mainMenuManager : MonoBehaviour
     public GameObject onlinePanel;
     public GameObject lobbyPanel;
     public CharacterDragMover dragMover;
+    // The panel asked for last: a close routine that is still running leaves it shown.
+    private GameObject openPanel;
 
     void Start()
     {
@@ -81,6 +83,7 @@ public class mainMenuManager : MonoBehaviour
 
     public IEnumerator GetMainButtons()
     {
+        openPanel = mainPanel;
         // The close routines are started, not awaited, so they run alongside this one.
         StartCoroutine(CloseCustomButtons());
         mainPanel.GetComponent<CanvasGroup>().DOFade(1f, 1f);
@@ -111,11 +114,12 @@ public class mainMenuManager : MonoBehaviour
         }
         // With 5 buttons this runs 1 s after closing starts, while the next panel has already
         // opened at 0.3 s.
-        mainPanel.SetActive(false);
+        if (openPanel != mainPanel) mainPanel.SetActive(false);
     }
 
     public IEnumerator GetCustomMenu()
     {
+        openPanel = customPanel;
         StartCoroutine(CloseMainButtons());
         yield return new WaitForSeconds(0.3f);
         customPanel.SetActive(true);
@@ -126,8 +130,8 @@ public class mainMenuManager : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
         }
         // Orbit controls turn on only after every custom button has slid in: with 4 buttons, 0.3 +
-        // 4 × 0.2 = 1.1 s.
-        dragMover.isCustomizeStart = true;
+        // 4 × 0.2 = 1.1 s, and only if no other menu was asked for meanwhile.
+        if (openPanel == customPanel) dragMover.isCustomizeStart = true;
     }
 
     public IEnumerator CloseCustomButtons()
@@ -138,11 +142,12 @@ public class mainMenuManager : MonoBehaviour
             customButtonList[i].DOLocalMoveX(-1528f, 0.7f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(0.2f);
         }
-        customPanel.SetActive(false);
+        if (openPanel != customPanel) customPanel.SetActive(false);
     }
 
     public IEnumerator GetSettingsButtons()
     {
+        openPanel = settingsPanel;
         StartCoroutine(CloseMainButtons());
         yield return new WaitForSeconds(0.3f);
         settingsPanel.SetActive(true);
@@ -163,11 +168,12 @@ public class mainMenuManager : MonoBehaviour
             settingsButtonList[i].DOLocalMoveX(-1528f, 0.7f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(0.1f);
         }
-        settingsPanel.SetActive(false);
+        if (openPanel != settingsPanel) settingsPanel.SetActive(false);
     }
 
     public IEnumerator GetOnlineButtons()
     {
+        openPanel = onlinePanel;
         StartCoroutine(CloseMainButtons());
         yield return new WaitForSeconds(0.3f);
         onlinePanel.SetActive(true);
@@ -187,11 +193,12 @@ public class mainMenuManager : MonoBehaviour
             onlineButtonList[i].DOLocalMoveX(-1528f, 0.7f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(0.1f);
         }
-        onlinePanel.SetActive(false);
+        if (openPanel != onlinePanel) onlinePanel.SetActive(false);
     }
 
     public IEnumerator GetLobbyButtons()
     {
+        openPanel = lobbyPanel;
         StartCoroutine(CloseMainButtons());
         yield return new WaitForSeconds(0.3f);
         lobbyPanel.SetActive(true);
@@ -211,7 +218,7 @@ public class mainMenuManager : MonoBehaviour
             lobbyButtonList[i].DOLocalMoveX(-1528f, 0.7f).SetEase(Ease.OutBack);
             yield return new WaitForSeconds(0.1f);
         }
-        lobbyPanel.SetActive(false);
+        if (openPanel != lobbyPanel) lobbyPanel.SetActive(false);
     }
 
     public void ExitApp()

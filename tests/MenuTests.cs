@@ -30,6 +30,10 @@ public class MenuTests
         Input("CustomBack", "80");
         Assert.True(main.activeSelf && !Find("CustomPanel").activeSelf);
         Assert.False(Get<CharacterDragMover>("Main Camera").isCustomizeStart);
+
+        Input("Custom", "25", "CustomBack", "80");
+        Assert.True(main.activeSelf && !Find("CustomPanel").activeSelf);
+        Assert.False(Get<CharacterDragMover>("Main Camera").isCustomizeStart);
     }
 
     [Fact]

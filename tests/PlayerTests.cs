@@ -83,6 +83,11 @@ public class PlayerTests
         Input("10 Mouse_X=-4.5", "20", "90 Mouse0");
         Assert.True(Vector3.Distance(Find("HookBox").transform.position, Player.transform.position) < 1.5f);
         Near(new Vector3(-3f, 1f, 0f), Player.transform.position, 0.05f);
+
+        Host(match: true);
+        Get<Rigidbody>("HookBox").isKinematic = true;
+        Input("10 Mouse_X=-4.5", "20", "90 Mouse0");
+        Assert.True(Vector3.Distance(Find("HookBox").transform.position, Player.transform.position) < 1.5f);
     }
 
     [Fact]
@@ -187,8 +192,8 @@ public class PlayerTests
         Input("Space", "70 W", "8");
         Assert.InRange(Player.transform.position.y, 1.05f, 2.5f);
         Assert.False(Body.useGravity);
-        Input("17");
-        Near(new Vector3(-2f, 3f, 4.1f), Player.transform.position, 0.1f);
+        Input("22");
+        Near(new Vector3(-3f, 3f, 5.1f), Player.transform.position, 0.1f);
         Assert.True(Body.useGravity);
         Input("40 W");
         Assert.Equal(2f, Player.transform.position.y, 2);
@@ -218,6 +223,6 @@ public class PlayerTests
         Assert.Equal(Vector3.Distance(Player.transform.position, WallPoint) / 2f, rope.localScale.y, 3);
 
         Input("20 Mouse_X=9", "1");
-        Near(new Vector3(-3f, 1.35f, -7.75f), rope.position, 0.05f);
+        Near(new Vector3(-3f, 1.35f, 5.875f), rope.position);
     }
 }

@@ -105,9 +105,13 @@ public class VisualTests
         var (marker, hookPoint, camera) = (Find("HookMarker"), Find("HookPoint").transform, Get<Camera>("PlayerCamera"));
         Near(camera.WorldToScreenPoint(hookPoint.position), marker.transform.position);
         Assert.Equal(1f / Vector3.Distance(camera.transform.position, hookPoint.position), marker.transform.localScale.x, 3);
-        marker.GetComponent<UIFollow3DObject>().offset = Vector3.back * 2f;
+        var follow = marker.GetComponent<UIFollow3DObject>();
+        follow.offset = Vector3.back * 2f;
         Input("1");
-        Assert.False(marker.activeSelf);
+        Assert.Equal(Vector3.zero, marker.transform.localScale);
+        follow.offset = Vector3.zero;
+        Input("1");
+        Assert.True(marker.transform.localScale.x > 0f);
     }
 
     [Fact]
