@@ -16,14 +16,6 @@ public class FirstPersonController : NetworkBehaviour
     [SyncVar]
     public bool isSlide;
 
-    // Mirror's weaver generates this property for the [SyncVar]; nothing weaves here, so it is
-    // written by hand.
-    public bool NetworkisSlide
-    {
-        get => isSlide;
-        set => isSlide = value;
-    }
-
     private Rigidbody rb;
 
     void Awake()
@@ -33,12 +25,12 @@ public class FirstPersonController : NetworkBehaviour
 
     public void SetIsSlideTrue()
     {
-        NetworkisSlide = true;
+        isSlide = true;
     }
 
     public void SetIsSlideFalse()
     {
-        NetworkisSlide = false;
+        isSlide = false;
     }
 
     void FixedUpdate()

@@ -40,7 +40,7 @@ public class InputManager : NetworkBehaviour
         FirstPersonController playerController = playerIdentity.GetComponent<FirstPersonController>();
         if (playerController != null)
         {
-            playerController.NetworkisSlide = !playerController.isSlide;
+            playerController.isSlide = !playerController.isSlide;
         }
     }
     private void HandleSprintInput()
