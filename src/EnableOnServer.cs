@@ -9,7 +9,7 @@ public class EnableOnServer : NetworkBehaviour
     private void Start()
     {
         // This is true on server and host. Clients keep the follower's scene state.
-        if (base.isServer)
+        if (isServer)
         {
             targetObject.enabled = true;
         }

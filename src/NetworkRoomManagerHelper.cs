@@ -18,6 +18,6 @@ public class NetworkRoomManagerHelper : MonoBehaviour
         }
 
         // Sahne başlangıcına geri dön (UI menü)
-        UnityEngine.SceneManagement.SceneManager.LoadScene("StartGame");
+        SceneManager.LoadScene("StartGame");
     }
 }

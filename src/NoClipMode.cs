@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class NoClipMode : MonoBehaviour
 {
-    public UnityEngine.KeyCode toggleKey = KeyCode.N;
+    public KeyCode toggleKey = KeyCode.N;
     public float speed = 10f;
     public Transform cameraTransform;
 
@@ -14,7 +14,7 @@ public class NoClipMode : MonoBehaviour
         rb = GetComponent<Rigidbody>();
         if (cameraTransform == null)
         {
-            cameraTransform = UnityEngine.Camera.main.transform;
+            cameraTransform = Camera.main.transform;
         }
     }
 
