@@ -101,11 +101,11 @@ public class CharacterDragMover : MonoBehaviour
     void HandleSway()
     {
         // Smoothly pan the camera back and forth (drifting effect)
-        float yOffset = Mathf.Sin(Time.time * swaySpeed) * swayAmount;
-        float xOffset = Mathf.Cos(Time.time * swaySpeed * 0.7f) * swayAmount * 0.2f;
+        float xOffset = Mathf.Sin(Time.time * swaySpeed) * swayAmount;
+        float yOffset = Mathf.Cos(Time.time * swaySpeed * 0.7f) * swayAmount * 0.2f;
 
         // The sine term moves x by up to swayAmount and the cosine term moves y by a fifth of it:
         // 0.2 and 0.04 by default.
-        swayOffset = new Vector3(yOffset, xOffset, 0);
+        swayOffset = new Vector3(xOffset, yOffset, 0);
     }
 }

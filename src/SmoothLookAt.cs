@@ -56,12 +56,12 @@ public class SmoothLookAt : MonoBehaviour
         forward.Normalize();
 
         Quaternion targetRotation = Quaternion.LookRotation(forward);
-        Vector3 targetEuler = transform.rotation.eulerAngles;
+        Vector3 currentEuler = transform.rotation.eulerAngles;
         Vector3 camEuler = targetRotation.eulerAngles;
 
-        float newY = Mathf.LerpAngle(targetEuler.y, camEuler.y, yDonusHizi * Time.deltaTime);
-        float newX = Mathf.LerpAngle(targetEuler.x, camEuler.x, xzDonusHizi * Time.deltaTime);
-        float newZ = Mathf.LerpAngle(targetEuler.z, camEuler.z, xzDonusHizi * Time.deltaTime);
+        float newY = Mathf.LerpAngle(currentEuler.y, camEuler.y, yDonusHizi * Time.deltaTime);
+        float newX = Mathf.LerpAngle(currentEuler.x, camEuler.x, xzDonusHizi * Time.deltaTime);
+        float newZ = Mathf.LerpAngle(currentEuler.z, camEuler.z, xzDonusHizi * Time.deltaTime);
 
         Vector3 newEuler = new Vector3(newX, newY, newZ);
         transform.rotation = Quaternion.Euler(newEuler);
